@@ -1,0 +1,56 @@
+namespace Plecak.Tests
+{
+    using System.Diagnostics;
+    using System.IO;
+    using Xunit;
+
+    public class ProgramTests
+    {
+        private const string Properties = "20\n200\n100\n3\n0.3\n0.5\n";
+
+        /// <summary>
+        /// Uruchamia Plecak.dll tak jak uzytkownik, w katalogu z podanymi plikami (null - brak pliku).
+        /// </summary>
+        private static (int ExitCode, string Output) Run(string properties, string input)
+        {
+            string dir = Directory.CreateTempSubdirectory("plecak").FullName;
+            if (properties != null) File.WriteAllText(Path.Combine(dir, "properties.txt"), properties);
+            if (input != null) File.WriteAllText(Path.Combine(dir, "input.txt"), input);
+            var start = new ProcessStartInfo("dotnet", typeof(Chromosome).Assembly.Location)
+            {
+                WorkingDirectory = dir,
+                RedirectStandardOutput = true
+            };
+            using (var process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Directory.Delete(dir, true);
+                return (process.ExitCode, output);
+            }
+        }
+
+        [Fact]
+        public void FindsTheBestRucksack()
+        {
+            // Najlepszy plecak (waga 10): przedmioty "4 40" i "3 50", waga 7, wartosc 90.
+            var (exitCode, output) = Run(Properties, "10\n5 10\n4 40\n6 30\n3 50\n");
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("Waga plecaka : 7\n", output);
+            Assert.Contains("Wartość plecaka : 90\n", output);
+        }
+
+        [Fact]
+        public void MissingOrMalformedFileEndsWithError()
+        {
+            var (exitCode, output) = Run(null, "10\n5 10\n");
+            Assert.Equal(1, exitCode);
+            Assert.Contains("Wystąpił błąd wczytywana ustawień algorytmu z pliku properties.txt", output);
+
+            (exitCode, output) = Run(Properties, "10\n5 10\n4\n");
+            Assert.Equal(1, exitCode);
+            Assert.Contains("Wystąpił błąd wczytywana danych wejściowych aplikacji input.txt", output);
+        }
+    }
+}
