@@ -121,7 +121,7 @@ namespace Plecak
             Chromosome best = null;
             var population = InitializePopulation(populationSize, countOfGenes);
             EvaluatePopulation(population);
-            best = population[0];
+            best = new Chromosome(population[0]);
             int iterationWithoutChange = 0;
             do
             {

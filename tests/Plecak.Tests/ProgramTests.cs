@@ -42,6 +42,16 @@ namespace Plecak.Tests
         }
 
         [Fact]
+        public void KeepsTheBestWhenTheNextGenerationIsWorse()
+        {
+            // Jedyny osobnik mutuje w przedmiot ciezszy niz plecak; najlepszy pozostaje pusty.
+            var (exitCode, output) = Run("1\n0\n0\n1\n1\n0\n", "1\n5 10\n");
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("Waga plecaka : 0\n", output);
+        }
+
+        [Fact]
         public void MissingOrMalformedFileEndsWithError()
         {
             var (exitCode, output) = Run(null, "10\n5 10\n");
