@@ -136,6 +136,7 @@ namespace Plecak
                 }
 
                 EvaluatePopulation(selection);
+                population = selection;
                 var bestSelection = selection[0];
 
                 if (bestSelection.Fitness > best.Fitness)
@@ -182,7 +183,7 @@ namespace Plecak
                    selection.Add(population[random.Next(population.Count)]);
                 }
                 selection.Sort();
-                newPopulation.Add(selection[selection.Count -1]); // najlepszy
+                newPopulation.Add(new Chromosome(selection[selection.Count -1])); // najlepszy
             }
             return newPopulation;
         }

@@ -39,6 +39,17 @@ namespace Plecak.Tests
             Assert.Equal(0, exitCode);
             Assert.Contains("Waga plecaka : 7\n", output);
             Assert.Contains("Wartość plecaka : 90\n", output);
+
+            // Wszystkie 10 przedmiotow: populacja musi przechodzic z pokolenia na pokolenie.
+            (exitCode, output) = Run(Properties, "10\n1 10\n1 20\n1 30\n1 40\n1 50\n1 60\n1 70\n1 80\n1 90\n1 100\n");
+            Assert.Contains("Wartość plecaka : 550\n", output);
+
+            // Kazdy zwyciezca turnieju jest osobna kopia, wiec mutacja zmienia go raz.
+            for (int i = 0; i < 10; i++)
+            {
+                (exitCode, output) = Run("2\n0\n0\n1\n1\n0\n", "10\n5 10\n");
+                Assert.Contains("Waga plecaka : 5\n", output);
+            }
         }
 
         [Fact]
