@@ -52,8 +52,7 @@ namespace Plecak
         {
             for (int i = 0; i < table.Count; i++)
             {
-                Double tmpProb = rand.NextDouble();
-                if (tmpProb <= probability)
+                if (rand.NextDouble() <= probability)
                     table[i] = table[i] == 0 ? 1 : 0;
             }
         }
@@ -69,8 +68,7 @@ namespace Plecak
 
             for (int i = 0; i < sizeTable; i++)
             {
-                Double tmpProb = rand.NextDouble();
-                if (tmpProb <= probability)
+                if (rand.NextDouble() <= probability)
                 {
                     int swap = table[i];
                     table[i] = chromosome.table[i];
